@@ -20,6 +20,8 @@ using Redemption;
 
 using Domino;
 
+using LumiSoft.Net.Mime;
+
 
 namespace OSTtoNSFConverter
 {
@@ -1371,7 +1373,7 @@ namespace OSTtoNSFConverter
             try
             {
                 // The path is split on the backslash, so "\Inbox\Sub" gives "", "Inbox" and "Sub".
-                string[] splittedpath = pstFolder.Split(Path.DirectorySeparatorChar);
+                string[] splittedpath = pstFolder.Split('\\');
                 FolderInfo folderInfo1 = destpst.RootFolder;
 
                 foreach (string directory in splittedpath)
@@ -1458,7 +1460,7 @@ namespace OSTtoNSFConverter
 		//Create Folder
 		private string CreateFolderInPST_PST(string pstFolder, string counterFolder)
         {
-            string[] splittedpath = pstFolder.Split(Path.DirectorySeparatorChar);
+            string[] splittedpath = pstFolder.Split('\\');
 			
             // Short class names are widened to their IPF form, for example "Task" becomes
             // "IPF.Task". Any other non-empty value is passed to AddSubFolder unchanged.
@@ -1925,15 +1927,16 @@ namespace OSTtoNSFConverter
 		private string CreateUniqueFileName(string filename)
 		{
 			// The filename argument is not used; the name always comes from outpath and
-			// DestinationStoreName. If that file exists, the current time is appended with its
-			// colons removed, so a clock reading of 10:15:30 contributes "101530".
+			// DestinationStoreName. If that file exists, the current date and time are appended
+			// with their colons and slashes removed, so 12/13/2026 10:15:30 contributes
+			// "12132026 101530".
 			string ret = outpath + "\\" + DestinationStoreName + ".nsf";
 			if (File.Exists(ret) == true)
 			{
 				string uniquepart;
 				DateTime dt = System.DateTime.Now;
 				uniquepart = dt.ToString();
-				uniquepart = uniquepart.Replace(@":", "");
+				uniquepart = uniquepart.Replace(@":", "").Replace(@"/", "");
 				ret = outpath + "\\" + DestinationStoreName + uniquepart + ".nsf";
 			}
 			return ret;
@@ -1955,7 +1958,7 @@ namespace OSTtoNSFConverter
 				string uniquepart;
 				DateTime dt = System.DateTime.Now;
 				uniquepart = dt.ToString();
-				uniquepart = uniquepart.Replace(@":", "");
+				uniquepart = uniquepart.Replace(@":", "").Replace(@"/", "");
 				// The time part goes before the "_AddressBook" suffix, so both the first and the
 				// repeated names still end in "_AddressBook.nsf".
 				ret = outpath + "\\" + DestinationStoreName + uniquepart + additional + ".nsf";
