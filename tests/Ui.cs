@@ -59,7 +59,7 @@ namespace OSTtoNSFConverter.Tests
 					if (!answered.Add(box)) continue;
 					// Under Mono a message box is a Form that keeps its text in this field.
 					string text = (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
-					lock (shown) shown.Add(text);
+					shown.Add(text);
 					Button choice = box.Controls.OfType<Button>().First(b => b.Text == answer(text));
 					box.BeginInvoke((MethodInvoker)choice.PerformClick);
 				}
