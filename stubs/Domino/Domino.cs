@@ -184,8 +184,9 @@ namespace Domino
         public void PutInFolder(string name, bool createOnFail)
         {
             element.Add(new XElement("infolder", name));
+            // EnableFolder writes the file too.
             if (createOnFail) db.EnableFolder(name);
-            db.Write();
+            else db.Write();
         }
 
         public void Send(bool attachForm, ref object recipients)
