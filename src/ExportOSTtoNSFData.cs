@@ -472,6 +472,7 @@ namespace OSTtoNSFConverter
 						CreateMSGPST(CreateUniqueFileName(destStoreDisplayName), DestinationStoreName);
 						foreach (clsFolderList item in folderList)
 						{
+							if (jdwpprocess == 1) break;
 							if (item.TreeNode.Checked == true)
 							{
 								FolderInfo destinationfolderInfo1 = ownerpst.GetFolderById(item.folderInfo.EntryId);
@@ -508,6 +509,7 @@ namespace OSTtoNSFConverter
 										int counter = messageInfoInCollection.Count;
 										foreach (MessageInfo messageInfo1 in messageInfoInCollection)
 										{
+											if (jdwpprocess == 1) break;
 											j = j + 1;
                                             // The counter is raised before this check, so items 1
                                             // to 30 are processed and the 31st ends the folder
@@ -550,6 +552,7 @@ namespace OSTtoNSFConverter
 					{
 						foreach (clsFolderList item in folderList)
 						{
+							if (jdwpprocess == 1) break;
 							if (item.TreeNode.Checked == true)
 							{
 								FolderInfo destinationfolderInfo1 = ownerpst.GetFolderById(item.folderInfo.EntryId);
@@ -575,6 +578,7 @@ namespace OSTtoNSFConverter
 										int counter = messageInfoInCollection.Count;
 										foreach (MessageInfo messageInfo1 in messageInfoInCollection)
 										{
+											if (jdwpprocess == 1) break;
 											j1 = j1 + 1;
                                             if (SoftwareAs != "1" && j1 > 30)
                                             {
@@ -583,14 +587,16 @@ namespace OSTtoNSFConverter
                                             try
                                             {
                                                 var msg22 = ownerpst.ExtractMessage(messageInfo1);
-                                                // Only \ / : and ? are removed from the subject.
-                                                // Messages with the same cleaned subject write to
-                                                // the same file, and the later one replaces the
-                                                // earlier.
+                                                // The characters that file names can't hold are
+                                                // removed from the subject. A name already taken,
+                                                // as by an earlier message with the same cleaned
+                                                // subject, gets the item's number.
                                                 string messageName1 = msg22.Subject.Replace(@"\", "")
                                                     .Replace(@"/", "")
                                                     .Replace(@":", "")
-                                                    .Replace(@"?", "");
+                                                    .Replace(@"?", "")
+                                                    .Replace("\"", "").Replace(@"*", "").Replace(@"<", "").Replace(@">", "").Replace(@"|", "");
+                                                if (File.Exists(newfilename1 + "\\" + messageName1 + ".OFT")) messageName1 += " (" + j1 + ")";
                                                 msg22.Save(newfilename1 + "\\" + messageName1 + ".OFT");
 
                                                 if (labelProgress.InvokeRequired)
@@ -624,6 +630,7 @@ namespace OSTtoNSFConverter
                       
 						foreach (clsFolderList item in folderList)
 						{
+							if (jdwpprocess == 1) break;
                             if (item.TreeNode.Checked == true)
 							{
                                 FolderInfo destinationfolderInfo1 = ownerpst.GetFolderById(item.folderInfo.EntryId);
@@ -652,6 +659,7 @@ namespace OSTtoNSFConverter
 										int counter = messageInfoInCollection.Count;
 										foreach (MessageInfo messageInfo1 in messageInfoInCollection)
 										{
+											if (jdwpprocess == 1) break;
 											j1 = j1 + 1;
                                             if (SoftwareAs != "1" && j1 > 30)
                                             {
@@ -669,12 +677,15 @@ namespace OSTtoNSFConverter
                                                     !(msg22.MessageClass.ToLower().Contains("ipm.appointment")) &&
                                                     !(msg22.MessageClass.ToLower().Contains("ipm.task")))
                                                 {
-                                                    // The same subject cleaning as in message-file mode,
-                                                    // applied before the .eml path is built.
+                                                    // The same subject cleaning and numbering as in
+                                                    // message-file mode, applied before the .eml path
+                                                    // is built.
                                                     string messageName1 = msg22.Subject.Replace(@"\", "")
                                                     .Replace(@"/", "")
                                                     .Replace(@":", "")
-                                                    .Replace(@"?", "");
+                                                    .Replace(@"?", "")
+                                                    .Replace("\"", "").Replace(@"*", "").Replace(@"<", "").Replace(@">", "").Replace(@"|", "");
+                                                    if (File.Exists(newfilename1 + "\\" + messageName1 + ".eml")) messageName1 += " (" + j1 + ")";
                                                     // The .eml written here is written again at the same
                                                     // path by hehe below, so when hehe succeeds its
                                                     // rebuilt MIME is the file that remains.
@@ -714,11 +725,12 @@ namespace OSTtoNSFConverter
                                                         {
                                                             try
                                                             {
-                                                                // Attachments are written to the temp folder under
-                                                                // their own file names, so two attachments with the
-                                                                // same name share one temp file. hasAttachment
-                                                                // collects the paths separated by ";" for hehe.
-                                                                string filenamepath = Path.Combine(Path.GetTempPath(), Path.GetFileName(attachment.FileName));
+                                                                // Attachments are written under their own file names,
+                                                                // each into a new folder under the temp folder, so two
+                                                                // attachments with the same name keep a file each.
+                                                                // hasAttachment collects the paths separated by ";"
+                                                                // for hehe.
+                                                                string filenamepath = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName, Path.GetFileName(attachment.FileName));
                                                                 writeAttachment(filenamepath, attachment.BinaryData);
                                                                 hasAttachment = hasAttachment + filenamepath + ";";
                                                             }
@@ -903,6 +915,7 @@ namespace OSTtoNSFConverter
 						
 						foreach (clsFolderList item in folderList)
 						{
+							if (jdwpprocess == 1) break;
                             if (item.TreeNode.Checked == true)
 							{
                                 FolderInfo destinationfolderInfo1 = ownerpst.GetFolderById(item.folderInfo.EntryId);
@@ -937,6 +950,7 @@ namespace OSTtoNSFConverter
 										int counter = messageInfoCollection.Count;
 										foreach (MessageInfo messageInfo1 in messageInfoCollection)
 										{
+											if (jdwpprocess == 1) break;
 											j1 = j1 + 1;
                                             if (SoftwareAs != "1" && j1 > 30)
                                             {
@@ -1018,7 +1032,7 @@ namespace OSTtoNSFConverter
 															nd2.ReplaceItemValue("Children", mci.PersonalInfo.Children);
 															nd2.ReplaceItemValue("OtherPhone", mci.Telephones.OtherTelephoneNumber);
 															nd2.ReplaceItemValue("OfficeFAX", mci.ElectronicAddresses.BusinessFax.FaxNumber);
-															nd2.ReplaceItemValue("OtherPhone", mci.Telephones.CarTelephoneNumber);
+															nd2.ReplaceItemValue("CarPhone", mci.Telephones.CarTelephoneNumber);
 															nd2.ReplaceItemValue("OfficePhone", mci.Telephones.CompanyMainTelephoneNumber);
 															nd2.ReplaceItemValue("HomePhone", mci.Telephones.DefaultTelephoneNumber);
 															nd2.ReplaceItemValue("HomeFAX", mci.ElectronicAddresses.HomeFax.FaxNumber);
@@ -1041,8 +1055,8 @@ namespace OSTtoNSFConverter
 															nd2.ReplaceItemValue("HomeState", mci.PhysicalAddresses.HomeAddress.StateOrProvince);
 															// Several items are written more than once
 															// ("LastName", "FullName", "WebSite",
-															// "OfficeLocation", "OtherPhone"). ReplaceItemValue
-															// keeps the last value written.
+															// "OfficeLocation"). ReplaceItemValue keeps the last
+															// value written.
 															nd2.ReplaceItemValue("Firstname", mci.NameInfo.GivenName);
 															nd2.ReplaceItemValue("MiddleName", mci.NameInfo.MiddleName);
 															nd2.ReplaceItemValue("LastName", mci.NameInfo.Surname);
@@ -1316,7 +1330,9 @@ namespace OSTtoNSFConverter
 					}
 					}
                     // Runs after all modes. It re-enables OK and shows Done on the UI thread, and
-                    // only then disposes the destination Outlook store.
+                    // only then disposes the destination Outlook store. A cancelled export skips
+                    // straight to the disposal.
+                    if (jdwpprocess == 0)
                     if (button2.InvokeRequired) {
                         button2.Invoke((MethodInvoker)delegate {
                             button2.Enabled = true;
@@ -1676,7 +1692,7 @@ namespace OSTtoNSFConverter
 
                                 if (pi1 == 1)
                                 {
-                                    mainEntity.From.Add(new MailboxAddress(wherelieFile));
+                                    mainEntity.Cc.Add(new MailboxAddress(wherelieFile));
                                 }
                                 else
                                 {
@@ -1724,7 +1740,7 @@ namespace OSTtoNSFConverter
 
                                 if (pi1 == 1)
                                 {
-                                    mainEntity.From.Add(new MailboxAddress(wherelieFile));
+                                    mainEntity.Bcc.Add(new MailboxAddress(wherelieFile));
                                 }
                                 else
                                 {
@@ -1798,10 +1814,10 @@ namespace OSTtoNSFConverter
                 }
                 try
                 {
-                    // Only plain-text and HTML markers fill the body part. For the RTF marker the
-                    // part is added but its content is not set.
+                    // The HTML marker fills an HTML body part. The plain-text and RTF markers fill a
+                    // plain-text part, as the Lotus Notes export stores an RTF body.
                     MimeEntity messageEntity = mainEntity.ChildEntities.Add();
-                    if (contentname == @"initialcontenttxt")
+                    if (contentname == @"initialcontenttxt" || contentname == @"initialcontentrtf")
                     {
                         messageEntity.ContentType = MediaType_enum.Text_plain;
                         messageEntity.ContentTransferEncoding = ContentTransferEncoding_enum.QuotedPrintable;
@@ -1988,8 +2004,8 @@ namespace OSTtoNSFConverter
 
 		void button4_Click(object sender, EventArgs e)
       	{
-          	// On Yes, jdwpprocess is set to 1, a running worker thread is suspended, and the form
-          	// closes. Errors, including a null thread, are swallowed.
+          	// On Yes, jdwpprocess is set to 1, which ends a running export before its next folder
+          	// or item, and the form closes. Errors, including a null thread, are swallowed.
           	DialogResult result = MessageBox.Show("Do you want to exit the Conversion?", "Aspose - Software Conversion", 
 				MessageBoxButtons.YesNo);
 			

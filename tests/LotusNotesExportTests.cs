@@ -90,6 +90,24 @@ namespace OSTtoNSFConverter.Tests
 		}
 
 		[Fact]
+		public void CancelDuringAnExportStopsIt()
+		{
+			Environment.SetEnvironmentVariable("NOTES_DATA", notesData);
+			string store = Path.Combine(Ui.NewFolder(), "Big.pst"), destination = Ui.NewFolder();
+			string mails = string.Concat(Enumerable.Range(1, 30).Select(i => "<message Subject=\"Mail " + i + "\" />"));
+			File.WriteAllText(store, "<store><folder name=\"Top of Personal Folders\">"
+				+ string.Concat(Enumerable.Range(1, 40).Select(i => "<folder name=\"F" + i + "\">" + mails + "</folder>")) + "</folder></store>");
+			ExportOSTtoNSFData dialog = Ui.Open(store, destination);
+			// Past the demo notice the export runs; Cancel is then answered Yes.
+			Ui.Click(dialog, "button2", text => "OK", shown => shown.Count == 1);
+			Assert.Equal(new[] { "Do you want to exit the Conversion?" }, Ui.Click(dialog, "button4", text => "Yes", shown => dialog.IsDisposed));
+			Ui.Wait(3000);
+
+			XElement mail = XElement.Load(Path.Combine(destination, "Big.nsf"));
+			Assert.DoesNotContain(mail.Elements("folder"), f => (string)f.Attribute("name") == "F40");
+		}
+
+		[Fact]
 		public void WithoutNotesTheDialogSaysSoAndWritesNoMailDatabase()
 		{
 			Environment.SetEnvironmentVariable("NOTES_DATA", Ui.NewFolder());

@@ -45,5 +45,30 @@ namespace OSTtoNSFConverter.Tests
 			Assert.Equal("Shall we meet at noon on Friday?", lunch.TextBody);
 			Assert.Null(lunch.HtmlBody);
 		}
+
+		[Fact]
+		public void AnRtfBodyIsKeptAsText()
+		{
+			string destination = Ui.NewFolder();
+			using (ExportOSTtoNSFData dialog = Ui.Open(Ui.Store("<message Subject=\"Rich\" BodyType=\"Rtf\"><BodyRtf>{\\rtf1 Rich body}</BodyRtf></message>"), destination, "radioButton2"))
+				Assert.Contains("Done!", Ui.Export(dialog));
+
+			Assert.Equal("{\\rtf1 Rich body}", MimeMessage.Load(Path.Combine(destination, "Inbox", "Rich.eml")).TextBody);
+		}
+
+		[Theory]
+		[InlineData("radioButton3", "Top of Personal Folders/Inbox")]
+		[InlineData("radioButton2", "Inbox")]
+		public void MessagesWhoseSubjectsMakeTheSameOrABarredFileNameKeepAFileEach(string format, string folder)
+		{
+			string destination = Ui.NewFolder();
+			string mail = "<message Subject=\"Re: &quot;plan&quot; &lt;v2&gt; | a*b\" /><message Subject=\"\" />";
+			using (ExportOSTtoNSFData dialog = Ui.Open(Ui.Store(mail + mail), destination, format))
+				Assert.Contains("Done!", Ui.Export(dialog));
+
+			string[] names = Directory.GetFiles(Path.Combine(destination, folder)).Select(Path.GetFileName).ToArray();
+			Assert.Equal(4, names.Length);
+			Assert.All(names, n => Assert.Equal(-1, n.IndexOfAny("\"*<>|".ToCharArray())));
+		}
 	}
 }

@@ -66,9 +66,7 @@ namespace OSTtoNSFConverter.Tests
 		[Fact]
 		public void TheDemoExportsAtMostThirtyItemsAFolder()
 		{
-			string store = Path.Combine(Ui.NewFolder(), "Mailbox.pst"), destination = Ui.NewFolder();
-			File.WriteAllText(store, "<store><folder name=\"Top of Personal Folders\"><folder name=\"Inbox\">"
-				+ string.Concat(Enumerable.Range(1, 31).Select(i => "<message Subject=\"Mail " + i + "\" />")) + "</folder></folder></store>");
+			string store = Ui.Store(string.Concat(Enumerable.Range(1, 31).Select(i => "<message Subject=\"Mail " + i + "\" />"))), destination = Ui.NewFolder();
 			using (ExportOSTtoNSFData dialog = Ui.Open(store, destination, "radioButton3"))
 				Assert.Contains("Done!", Ui.Export(dialog));
 

@@ -32,6 +32,14 @@ namespace OSTtoNSFConverter.Tests
 			return path;
 		}
 
+		/// <summary>A new store whose Inbox holds the given message elements.</summary>
+		internal static string Store(string messages)
+		{
+			string path = Path.Combine(NewFolder(), "Mailbox.pst");
+			File.WriteAllText(path, "<store><folder name=\"Top of Personal Folders\"><folder name=\"Inbox\">" + messages + "</folder></folder></store>");
+			return path;
+		}
+
 		/// <summary>The dialog as the start opens it on store, with destination set as Browse sets it.</summary>
 		internal static ExportOSTtoNSFData Open(string store, string destination, params string[] radioButtons)
 		{
@@ -71,9 +79,7 @@ namespace OSTtoNSFConverter.Tests
 			while (!done(shown) && watch.Elapsed < TimeSpan.FromSeconds(60))
 				Pump();
 			// The export's last step, closing the destination store, follows "Done!".
-			Stopwatch settle = Stopwatch.StartNew();
-			while (settle.ElapsedMilliseconds < 500)
-				Pump();
+			Wait(500);
 			timer.Stop();
 			return shown;
 		}
@@ -82,6 +88,14 @@ namespace OSTtoNSFConverter.Tests
 		internal static List<string> Export(ExportOSTtoNSFData dialog)
 		{
 			return Click(dialog, "button2", text => "OK", shown => shown.Contains("Done!"));
+		}
+
+		/// <summary>Pumps messages for the given time, as the program's message loop would.</summary>
+		internal static void Wait(int milliseconds)
+		{
+			Stopwatch watch = Stopwatch.StartNew();
+			while (watch.ElapsedMilliseconds < milliseconds)
+				Pump();
 		}
 
 		private static void Pump()
