@@ -416,8 +416,8 @@ namespace OSTtoNSFConverter
             
 			try
 			{
-                // jdwpprocess is reset to 0 for each run; Cancel sets it to 1.
-                jdwpprocess = 0;
+                // cancelExport is reset to 0 for each run; Cancel sets it to 1.
+                cancelExport = 0;
 				if (param != "" && button2.Text == "OK")
 				{
                     if (SoftwareAs != "1")
@@ -472,7 +472,7 @@ namespace OSTtoNSFConverter
 						CreateMSGPST(CreateUniqueFileName(destStoreDisplayName), DestinationStoreName);
 						foreach (clsFolderList item in folderList)
 						{
-							if (jdwpprocess == 1) break;
+							if (cancelExport == 1) break;
 							if (item.TreeNode.Checked == true)
 							{
 								FolderInfo destinationfolderInfo1 = ownerpst.GetFolderById(item.folderInfo.EntryId);
@@ -509,7 +509,7 @@ namespace OSTtoNSFConverter
 										int counter = messageInfoInCollection.Count;
 										foreach (MessageInfo messageInfo1 in messageInfoInCollection)
 										{
-											if (jdwpprocess == 1) break;
+											if (cancelExport == 1) break;
 											j = j + 1;
                                             // The counter is raised before this check, so items 1
                                             // to 30 are processed and the 31st ends the folder
@@ -552,7 +552,7 @@ namespace OSTtoNSFConverter
 					{
 						foreach (clsFolderList item in folderList)
 						{
-							if (jdwpprocess == 1) break;
+							if (cancelExport == 1) break;
 							if (item.TreeNode.Checked == true)
 							{
 								FolderInfo destinationfolderInfo1 = ownerpst.GetFolderById(item.folderInfo.EntryId);
@@ -578,7 +578,7 @@ namespace OSTtoNSFConverter
 										int counter = messageInfoInCollection.Count;
 										foreach (MessageInfo messageInfo1 in messageInfoInCollection)
 										{
-											if (jdwpprocess == 1) break;
+											if (cancelExport == 1) break;
 											j1 = j1 + 1;
                                             if (SoftwareAs != "1" && j1 > 30)
                                             {
@@ -630,7 +630,7 @@ namespace OSTtoNSFConverter
                       
 						foreach (clsFolderList item in folderList)
 						{
-							if (jdwpprocess == 1) break;
+							if (cancelExport == 1) break;
                             if (item.TreeNode.Checked == true)
 							{
                                 FolderInfo destinationfolderInfo1 = ownerpst.GetFolderById(item.folderInfo.EntryId);
@@ -659,7 +659,7 @@ namespace OSTtoNSFConverter
 										int counter = messageInfoInCollection.Count;
 										foreach (MessageInfo messageInfo1 in messageInfoInCollection)
 										{
-											if (jdwpprocess == 1) break;
+											if (cancelExport == 1) break;
 											j1 = j1 + 1;
                                             if (SoftwareAs != "1" && j1 > 30)
                                             {
@@ -687,7 +687,7 @@ namespace OSTtoNSFConverter
                                                     .Replace("\"", "").Replace(@"*", "").Replace(@"<", "").Replace(@">", "").Replace(@"|", "");
                                                     if (File.Exists(newfilename1 + "\\" + messageName1 + ".eml")) messageName1 += " (" + j1 + ")";
                                                     // The .eml written here is written again at the same
-                                                    // path by hehe below, so when hehe succeeds its
+                                                    // path by CreateEmlFile below, so when CreateEmlFile succeeds its
                                                     // rebuilt MIME is the file that remains.
                                                     msg22.Save(newfilename1 + "\\" + messageName1 + ".eml", Aspose.Email.Mail.SaveOptions.DefaultEml);
 
@@ -729,7 +729,7 @@ namespace OSTtoNSFConverter
                                                                 // each into a new folder under the temp folder, so two
                                                                 // attachments with the same name keep a file each.
                                                                 // hasAttachment collects the paths separated by ";"
-                                                                // for hehe.
+                                                                // for CreateEmlFile.
                                                                 string filenamepath = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName, Path.GetFileName(attachment.FileName));
                                                                 writeAttachment(filenamepath, attachment.BinaryData);
                                                                 hasAttachment = hasAttachment + filenamepath + ";";
@@ -740,7 +740,7 @@ namespace OSTtoNSFConverter
 
                                                     string senderName = msg22.SenderName;
                                                     // The sender is written as "Name <address>" only
-                                                    // when an address exists. hehe splits on "<" to
+                                                    // when an address exists. CreateEmlFile splits on "<" to
                                                     // separate the two parts.
                                                     if (msg22.SenderEmailAddress != "" && msg22.SenderEmailAddress != null)
                                                     {
@@ -769,7 +769,7 @@ namespace OSTtoNSFConverter
                                                         }
                                                     }
 
-                                                    hehe(newfilename1 + "\\" + messageName1 + ".eml", msg22.Headers.ToString(),
+                                                    CreateEmlFile(newfilename1 + "\\" + messageName1 + ".eml", msg22.Headers.ToString(),
                                                         contentText, referenceAttachment,
                                                         hasAttachment,
                                                         senderName,
@@ -915,7 +915,7 @@ namespace OSTtoNSFConverter
 						
 						foreach (clsFolderList item in folderList)
 						{
-							if (jdwpprocess == 1) break;
+							if (cancelExport == 1) break;
                             if (item.TreeNode.Checked == true)
 							{
                                 FolderInfo destinationfolderInfo1 = ownerpst.GetFolderById(item.folderInfo.EntryId);
@@ -950,7 +950,7 @@ namespace OSTtoNSFConverter
 										int counter = messageInfoCollection.Count;
 										foreach (MessageInfo messageInfo1 in messageInfoCollection)
 										{
-											if (jdwpprocess == 1) break;
+											if (cancelExport == 1) break;
 											j1 = j1 + 1;
                                             if (SoftwareAs != "1" && j1 > 30)
                                             {
@@ -1332,7 +1332,7 @@ namespace OSTtoNSFConverter
                     // Runs after all modes. It re-enables OK and shows Done on the UI thread, and
                     // only then disposes the destination Outlook store. A cancelled export skips
                     // straight to the disposal.
-                    if (jdwpprocess == 0)
+                    if (cancelExport == 0)
                     if (button2.InvokeRequired) {
                         button2.Invoke((MethodInvoker)delegate {
                             button2.Enabled = true;
@@ -1565,7 +1565,7 @@ namespace OSTtoNSFConverter
             return destpst.RootFolder.RetrieveFullPath();
 		}
 
-		private string hehe(string filename, string hasHeader, string expBody, string contentname, 
+		private string CreateEmlFile(string filename, string hasHeader, string expBody, string contentname, 
         		                                       string hasAttachment, string importFrom,
         		                                       string importSendTo, string importCCTo, string importBCCTo,
         		                                       string postedDate, string subject)
@@ -2004,14 +2004,14 @@ namespace OSTtoNSFConverter
 
 		void button4_Click(object sender, EventArgs e)
       	{
-          	// On Yes, jdwpprocess is set to 1, which ends a running export before its next folder
+          	// On Yes, cancelExport is set to 1, which ends a running export before its next folder
           	// or item, and the form closes. Errors, including a null thread, are swallowed.
           	DialogResult result = MessageBox.Show("Do you want to exit the Conversion?", "Aspose - Software Conversion", 
 				MessageBoxButtons.YesNo);
 			
 			if (result == DialogResult.Yes)
           	{
-          		jdwpprocess = 1;
+          		cancelExport = 1;
           		
           		try {
           			if (newthread_action.ThreadState.ToString() == System.Threading.ThreadState.Running.ToString())
@@ -2052,7 +2052,7 @@ namespace OSTtoNSFConverter
         /// <summary>
         /// Set to 0 when an export starts and to 1 when the user cancels.
         /// </summary>
-        int jdwpprocess;
+        int cancelExport;
 
     #endregion
     }

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace OSTtoNSFConverter.Tests
 {
-	/// <summary>The hidden format "NSF messages": one EML a mail, rebuilt by hehe.</summary>
+	/// <summary>The hidden format "NSF messages": one EML a mail, rebuilt by CreateEmlFile.</summary>
 	public class NsfMessagesExportTests
 	{
 		[Fact]
