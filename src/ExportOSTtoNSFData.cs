@@ -158,7 +158,7 @@ namespace OSTtoNSFConverter
 			this.radioButton1.TabStop = true;
 			this.radioButton1.Text = "Outlook data file";
 			this.radioButton1.UseVisualStyleBackColor = true;
-			this.radioButton1.CheckedChanged += new System.EventHandler(this.checkBox1_CheckedChanged2);
+			this.radioButton1.CheckedChanged += new System.EventHandler(this.radioButton1_CheckedChanged);
 			// 
 			// radioButton2
 			// 
@@ -169,7 +169,7 @@ namespace OSTtoNSFConverter
 			this.radioButton2.TabIndex = 2;
 			this.radioButton2.Text = "NSF messages";
 			this.radioButton2.UseVisualStyleBackColor = true;
-			this.radioButton2.CheckedChanged += new System.EventHandler(this.rdo5_radioButton1_CheckedChanged);
+			this.radioButton2.CheckedChanged += new System.EventHandler(this.radioButton2_CheckedChanged);
 			// 
 			// radioButton3
 			// 
@@ -180,7 +180,7 @@ namespace OSTtoNSFConverter
 			this.radioButton3.TabIndex = 3;
 			this.radioButton3.Text = "Message files";
 			this.radioButton3.UseVisualStyleBackColor = true;
-			this.radioButton3.CheckedChanged += new System.EventHandler(this.checkBox4_CheckedChanged);
+			this.radioButton3.CheckedChanged += new System.EventHandler(this.radioButton3_CheckedChanged);
 			// 
 			// textBox1
 			// 
@@ -213,7 +213,7 @@ namespace OSTtoNSFConverter
 			this.radioButton4.TabIndex = 4;
 			this.radioButton4.Text = "Lotus Notes";
 			this.radioButton4.UseVisualStyleBackColor = true;
-			this.radioButton4.CheckedChanged += new System.EventHandler(this.rdo1_radioButton1_CheckedChanged);
+			this.radioButton4.CheckedChanged += new System.EventHandler(this.radioButton4_CheckedChanged);
 			// 
 			// groupBox2
 			// 
@@ -354,7 +354,7 @@ namespace OSTtoNSFConverter
                 + "<a href=\"http://www.Aspose.com/download\"> http://www.Aspose.com/download </a>"
                 + "and feel free to download a 30 day trial.</div>";
 		}
-		void rdo5_radioButton1_CheckedChanged(object sender, EventArgs e)
+		void radioButton2_CheckedChanged(object sender, EventArgs e)
 		{
 			param = "NSF";
 		}
@@ -1981,7 +1981,7 @@ namespace OSTtoNSFConverter
 			}
 			return ret;
 		}
-		void checkBox1_CheckedChanged2(object sender, EventArgs e)
+		void radioButton1_CheckedChanged(object sender, EventArgs e)
 		{
 			param = "OUTLOOK";
 		}
@@ -1993,7 +1993,7 @@ namespace OSTtoNSFConverter
 		{
 			param = ".rtf";
 		}
-		void checkBox4_CheckedChanged(object sender, EventArgs e)
+		void radioButton3_CheckedChanged(object sender, EventArgs e)
 		{
 			param = "EML";
 		}
@@ -2045,7 +2045,7 @@ namespace OSTtoNSFConverter
           			}
           		} catch {}
 		}
-		void rdo1_radioButton1_CheckedChanged(object sender, EventArgs e)
+		void radioButton4_CheckedChanged(object sender, EventArgs e)
 		{
 			param = "LOTUSNOTES";
 		}
