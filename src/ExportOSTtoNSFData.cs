@@ -67,7 +67,7 @@ namespace OSTtoNSFConverter
 		
 		private PersonalStorage ownerpst;
         private PersonalStorage destpst;
-		private FolderInfo toplinkFolder;
+		private FolderInfo destinationFolder;
 
 		private string destStoreDisplayName;
 		
@@ -469,27 +469,27 @@ namespace OSTtoNSFConverter
 					if (param == "OUTLOOK")
 					{
 						int j;
-						CreateMSGPST(CreateUniqueFileName(destStoreDisplayName), DestinationStoreName);
+						CreateDestinationPst(CreateUniqueFileName(destStoreDisplayName), DestinationStoreName);
 						foreach (clsFolderList item in folderList)
 						{
 							if (cancelExport == 1) break;
 							if (item.TreeNode.Checked == true)
 							{
-								FolderInfo destinationfolderInfo1 = ownerpst.GetFolderById(item.folderInfo.EntryId);
+								FolderInfo sourceFolderInfo = ownerpst.GetFolderById(item.folderInfo.EntryId);
 								// This first pass creates any missing folders along the path, with
 								// the source container class, so that contacts, calendar and task
 								// folders keep their type.
-								CreateFolderInPST_PST(destinationfolderInfo1.RetrieveFullPath().ToString(), destinationfolderInfo1.ContainerClass);
+								CreateFolderInPst(sourceFolderInfo.RetrieveFullPath().ToString(), sourceFolderInfo.ContainerClass);
 							
 								// This second pass walks the same path, which now exists in full,
-								// and sets toplinkFolder to its deepest folder. AddMessage below
-								// writes into toplinkFolder, so removing this call would file
+								// and sets destinationFolder to its deepest folder. AddMessage below
+								// writes into destinationFolder, so removing this call would file
 								// messages into the previous folder.
-								CreateFolderInPST_PST(destinationfolderInfo1.RetrieveFullPath().ToString());
+								CreateFolderInPst(sourceFolderInfo.RetrieveFullPath().ToString());
 							
 								try
 								{
-									MessageInfoCollection messageInfoInCollection = destinationfolderInfo1.GetContents();
+									MessageInfoCollection messageInfoInCollection = sourceFolderInfo.GetContents();
 									if (linkLabelFolder.InvokeRequired) {
                                         linkLabelFolder.Invoke((MethodInvoker)delegate {
                                             // The maximum is one more than the item count, and the
@@ -497,11 +497,11 @@ namespace OSTtoNSFConverter
                                             // never exceeds the range. For an empty folder the
                                             // maximum is 1 and the bar stays at its last value.
                                             progressBar1.Maximum = messageInfoInCollection.Count + 1;
-									        linkLabelFolder.Text = "Exporting " + destinationfolderInfo1.RetrieveFullPath().ToString() + "...";
+									        linkLabelFolder.Text = "Exporting " + sourceFolderInfo.RetrieveFullPath().ToString() + "...";
                                         });
 									} else {
 							        	progressBar1.Maximum = messageInfoInCollection.Count + 1;
-                                            linkLabelFolder.Text = "Exporting " + destinationfolderInfo1.RetrieveFullPath().ToString() + "...";
+                                            linkLabelFolder.Text = "Exporting " + sourceFolderInfo.RetrieveFullPath().ToString() + "...";
 							        }
 									if (messageInfoInCollection.Count > 0)
 									{
@@ -522,7 +522,7 @@ namespace OSTtoNSFConverter
                                             try
                                             {
                                                 var msg23 = ownerpst.ExtractMessage(messageInfo1);
-                                                toplinkFolder.AddMessage(msg23);
+                                                destinationFolder.AddMessage(msg23);
                                                 if (labelProgress.InvokeRequired)
                                                 {
                                                     labelProgress.Invoke((MethodInvoker)delegate {
@@ -555,22 +555,22 @@ namespace OSTtoNSFConverter
 							if (cancelExport == 1) break;
 							if (item.TreeNode.Checked == true)
 							{
-								FolderInfo destinationfolderInfo1 = ownerpst.GetFolderById(item.folderInfo.EntryId);
-								string newfilename1 = outpath + "\\" + destinationfolderInfo1.RetrieveFullPath().ToString();
+								FolderInfo sourceFolderInfo = ownerpst.GetFolderById(item.folderInfo.EntryId);
+								string folderPath = outpath + "\\" + sourceFolderInfo.RetrieveFullPath().ToString();
 
-								System.IO.Directory.CreateDirectory(newfilename1);
+								System.IO.Directory.CreateDirectory(folderPath);
 
 								try
 								{
-									MessageInfoCollection messageInfoInCollection = destinationfolderInfo1.GetContents();
+									MessageInfoCollection messageInfoInCollection = sourceFolderInfo.GetContents();
 									if (linkLabelFolder.InvokeRequired) {
                                         linkLabelFolder.Invoke((MethodInvoker)delegate {
 									        progressBar1.Maximum = messageInfoInCollection.Count + 1;
-									        linkLabelFolder.Text = "Exporting " + destinationfolderInfo1.RetrieveFullPath().ToString() + "...";
+									        linkLabelFolder.Text = "Exporting " + sourceFolderInfo.RetrieveFullPath().ToString() + "...";
                                         });
 									} else {
 							        	progressBar1.Maximum = messageInfoInCollection.Count + 1;
-							        	linkLabelFolder.Text = "Exporting " + destinationfolderInfo1.RetrieveFullPath().ToString() + "...";
+							        	linkLabelFolder.Text = "Exporting " + sourceFolderInfo.RetrieveFullPath().ToString() + "...";
 							        }
 									if (messageInfoInCollection.Count > 0)
 									{
@@ -596,8 +596,8 @@ namespace OSTtoNSFConverter
                                                     .Replace(@":", "")
                                                     .Replace(@"?", "")
                                                     .Replace("\"", "").Replace(@"*", "").Replace(@"<", "").Replace(@">", "").Replace(@"|", "");
-                                                if (File.Exists(newfilename1 + "\\" + messageName1 + ".OFT")) messageName1 += " (" + j1 + ")";
-                                                msg22.Save(newfilename1 + "\\" + messageName1 + ".OFT");
+                                                if (File.Exists(folderPath + "\\" + messageName1 + ".OFT")) messageName1 += " (" + j1 + ")";
+                                                msg22.Save(folderPath + "\\" + messageName1 + ".OFT");
 
                                                 if (labelProgress.InvokeRequired)
                                                 {
@@ -633,25 +633,25 @@ namespace OSTtoNSFConverter
 							if (cancelExport == 1) break;
                             if (item.TreeNode.Checked == true)
 							{
-                                FolderInfo destinationfolderInfo1 = ownerpst.GetFolderById(item.folderInfo.EntryId);
+                                FolderInfo sourceFolderInfo = ownerpst.GetFolderById(item.folderInfo.EntryId);
 								// NSF mode writes one flattened directory per source folder under
 								// outpath, named by GetNotesFolderName.
-								string newfilename1 = outpath + "\\" + GetNotesFolderName(destinationfolderInfo1.RetrieveFullPath().ToString());
-								System.IO.Directory.CreateDirectory(newfilename1);
+								string folderPath = outpath + "\\" + GetNotesFolderName(sourceFolderInfo.RetrieveFullPath().ToString());
+								System.IO.Directory.CreateDirectory(folderPath);
 
 								try
 								{
-									MessageInfoCollection messageInfoInCollection = destinationfolderInfo1.GetContents();
+									MessageInfoCollection messageInfoInCollection = sourceFolderInfo.GetContents();
 									if (linkLabelFolder.InvokeRequired) {
                                         linkLabelFolder.Invoke((MethodInvoker)delegate {
 									        progressBar1.Maximum = messageInfoInCollection.Count + 1;
 	
-	                                        linkLabelFolder.Text = "Exporting " + destinationfolderInfo1.RetrieveFullPath().ToString() + "...";
+	                                        linkLabelFolder.Text = "Exporting " + sourceFolderInfo.RetrieveFullPath().ToString() + "...";
                                         });
 									} else {
 							        	progressBar1.Maximum = messageInfoInCollection.Count + 1;
 	
-	                                    linkLabelFolder.Text = "Exporting " + destinationfolderInfo1.RetrieveFullPath().ToString() + "...";
+	                                    linkLabelFolder.Text = "Exporting " + sourceFolderInfo.RetrieveFullPath().ToString() + "...";
 							        }
 									if (messageInfoInCollection.Count > 0)
 									{
@@ -685,11 +685,11 @@ namespace OSTtoNSFConverter
                                                     .Replace(@":", "")
                                                     .Replace(@"?", "")
                                                     .Replace("\"", "").Replace(@"*", "").Replace(@"<", "").Replace(@">", "").Replace(@"|", "");
-                                                    if (File.Exists(newfilename1 + "\\" + messageName1 + ".eml")) messageName1 += " (" + j1 + ")";
+                                                    if (File.Exists(folderPath + "\\" + messageName1 + ".eml")) messageName1 += " (" + j1 + ")";
                                                     // The .eml written here is written again at the same
                                                     // path by CreateEmlFile below, so when CreateEmlFile succeeds its
                                                     // rebuilt MIME is the file that remains.
-                                                    msg22.Save(newfilename1 + "\\" + messageName1 + ".eml", Aspose.Email.Mail.SaveOptions.DefaultEml);
+                                                    msg22.Save(folderPath + "\\" + messageName1 + ".eml", Aspose.Email.Mail.SaveOptions.DefaultEml);
 
                                                     string contentName = Path.GetTempPath();
                                                     string referenceAttachment = "";
@@ -769,7 +769,7 @@ namespace OSTtoNSFConverter
                                                         }
                                                     }
 
-                                                    CreateEmlFile(newfilename1 + "\\" + messageName1 + ".eml", msg22.Headers.ToString(),
+                                                    CreateEmlFile(folderPath + "\\" + messageName1 + ".eml", msg22.Headers.ToString(),
                                                         contentText, referenceAttachment,
                                                         hasAttachment,
                                                         senderName,
@@ -918,9 +918,9 @@ namespace OSTtoNSFConverter
 							if (cancelExport == 1) break;
                             if (item.TreeNode.Checked == true)
 							{
-                                FolderInfo destinationfolderInfo1 = ownerpst.GetFolderById(item.folderInfo.EntryId);
+                                FolderInfo sourceFolderInfo = ownerpst.GetFolderById(item.folderInfo.EntryId);
 								string folderName;
-								folderName = GetNotesFolderName(destinationfolderInfo1.RetrieveFullPath().ToString());
+								folderName = GetNotesFolderName(sourceFolderInfo.RetrieveFullPath().ToString());
                                 // Drops a leading backslash if one remains; Substring(0,1) needs a
                                 // name of at least one character.
                                 if (folderName.Substring(0,1) == @"\") {
@@ -932,17 +932,17 @@ namespace OSTtoNSFConverter
 								
 								try
 								{
-									MessageInfoCollection messageInfoCollection = destinationfolderInfo1.GetContents();
+									MessageInfoCollection messageInfoCollection = sourceFolderInfo.GetContents();
 									if (linkLabelFolder.InvokeRequired) {
                                         linkLabelFolder.Invoke((MethodInvoker)delegate {
 									        progressBar1.Maximum = messageInfoCollection.Count + 1;
 	
-	                                        linkLabelFolder.Text = "Exporting " + destinationfolderInfo1.RetrieveFullPath().ToString() + "...";
+	                                        linkLabelFolder.Text = "Exporting " + sourceFolderInfo.RetrieveFullPath().ToString() + "...";
                                         });
 									} else {
 							        	progressBar1.Maximum = messageInfoCollection.Count + 1;
 	
-	                                    linkLabelFolder.Text = "Exporting " + destinationfolderInfo1.RetrieveFullPath().ToString() + "...";
+	                                    linkLabelFolder.Text = "Exporting " + sourceFolderInfo.RetrieveFullPath().ToString() + "...";
 							        }
 									if (messageInfoCollection.Count > 0)
 									{
@@ -1382,9 +1382,9 @@ namespace OSTtoNSFConverter
         /// <summary>
         /// Walks pstFolder one segment at a time from the destination root, reusing folders whose
         /// display name matches and creating the rest. It leaves the deepest folder in
-        /// toplinkFolder, which is the field the Outlook export writes into.
+        /// destinationFolder, which is the field the Outlook export writes into.
         /// </summary>
-        private string CreateFolderInPST_PST(string pstFolder)
+        private string CreateFolderInPst(string pstFolder)
         {
             try
             {
@@ -1421,14 +1421,14 @@ namespace OSTtoNSFConverter
                         }
                     }
                 }
-                toplinkFolder = folderInfo1;
+                destinationFolder = folderInfo1;
             }
             catch { }
-            // If an exception escapes before toplinkFolder is first set, this line throws on null.
-            return toplinkFolder.RetrieveFullPath();
+            // If an exception escapes before destinationFolder is first set, this line throws on null.
+            return destinationFolder.RetrieveFullPath();
         }
 
-        private void CreateMSGPST(string strOutlookPST, string outlookProfile)
+        private void CreateDestinationPst(string strOutlookPST, string outlookProfile)
         {
 			// A new Unicode store is created when no file exists; an existing file is opened
 			// writable so folders are added into it.
@@ -1474,31 +1474,31 @@ namespace OSTtoNSFConverter
         }
 
 		//Create Folder
-		private string CreateFolderInPST_PST(string pstFolder, string counterFolder)
+		private string CreateFolderInPst(string pstFolder, string containerClass)
         {
             string[] splittedpath = pstFolder.Split('\\');
 			
             // Short class names are widened to their IPF form, for example "Task" becomes
             // "IPF.Task". Any other non-empty value is passed to AddSubFolder unchanged.
-            if (counterFolder == "Appointment" || counterFolder == "IPF.Appointment")
+            if (containerClass == "Appointment" || containerClass == "IPF.Appointment")
             {
-                counterFolder = "IPF.Appointment";
+                containerClass = "IPF.Appointment";
             }
-            else if (counterFolder == "StickyNote" || counterFolder == "IPF.StickyNote")
+            else if (containerClass == "StickyNote" || containerClass == "IPF.StickyNote")
             {
-                counterFolder = "IPF.StickyNote";
+                containerClass = "IPF.StickyNote";
             }
-            else if (counterFolder == "Task" || counterFolder == "IPF.Task")
+            else if (containerClass == "Task" || containerClass == "IPF.Task")
             {
-                counterFolder = "IPF.Task";
+                containerClass = "IPF.Task";
             }
-            else if (counterFolder == "Journal" || counterFolder == "IPF.Journal")
+            else if (containerClass == "Journal" || containerClass == "IPF.Journal")
             {
-                counterFolder = "IPF.Journal";
+                containerClass = "IPF.Journal";
             }
-            else if (counterFolder == "Contact" || counterFolder == "IPF.Contact")
+            else if (containerClass == "Contact" || containerClass == "IPF.Contact")
             {
-                counterFolder = "IPF.Contact";
+                containerClass = "IPF.Contact";
             }
 			FolderInfo folderInfo1 = destpst.RootFolder;
             foreach (string directory in splittedpath)
@@ -1520,41 +1520,41 @@ namespace OSTtoNSFConverter
 
                         if (!founded)
                         {
-                            // The class is chosen from the folder name only while counterFolder is
+                            // The class is chosen from the folder name only while containerClass is
                             // still empty. The first choice then sticks for every later segment,
                             // so in "\Inbox\Contacts" both folders get IPF.Note.
-                            if (counterFolder == "")
+                            if (containerClass == "")
                             {
                                 if (directory == "Inbox")
                                 {
-                                    counterFolder = "IPF.Note";
+                                    containerClass = "IPF.Note";
                                 }
                                 else if (directory == "Contacts")
                                 {
-                                    counterFolder = "IPF.Contact";
+                                    containerClass = "IPF.Contact";
                                 }
                                 else if (directory == "Calendar")
                                 {
-                                    counterFolder = "IPF.Appointment";
+                                    containerClass = "IPF.Appointment";
                                 }
                                 else if (directory == "Notes")
                                 {
-                                    counterFolder = "IPF.StickyNote";
+                                    containerClass = "IPF.StickyNote";
                                 }
                                 else if (directory == "Journal")
                                 {
-                                    counterFolder = "IPF.Journal";
+                                    containerClass = "IPF.Journal";
                                 }
                                 else if (directory == "Tasks")
                                 {
-                                    counterFolder = "IPF.Task";
+                                    containerClass = "IPF.Task";
                                 }
                                 else
                                 {
-                                    counterFolder = "IPF.Note";
+                                    containerClass = "IPF.Note";
                                 }
                             }
-                            folderInfo1 = folderInfo1.AddSubFolder(directory, counterFolder);
+                            folderInfo1 = folderInfo1.AddSubFolder(directory, containerClass);
                         }
                     }
                     catch
