@@ -996,8 +996,7 @@ namespace OSTtoNSFConverter
 															// The contact is read through ToMapiMessageItem. A
 															// message that does not convert to MapiContact
 															// throws, and the catch below skips it.
-															var mci = new Aspose.Email.Outlook.MapiContact();
-															mci = (Aspose.Email.Outlook.MapiContact)msg22.ToMapiMessageItem();
+															var mci = (Aspose.Email.Outlook.MapiContact)msg22.ToMapiMessageItem();
 															NotesStream nsExportSource = notesSession.CreateStream();
 															NotesDocument nd2 = notesDatabase6.CreateDocument();
 															nd2.ReplaceItemValue("Form", "Body");
@@ -1109,18 +1108,17 @@ namespace OSTtoNSFConverter
 															}
 															try
 															{
-																DateTime time34 = Convert.ToDateTime(mc2.StartDate);
-																nd3.ReplaceItemValue("apptunid", time34);
-																nd3.ReplaceItemValue("StartDateTime", time34);
-																nd3.ReplaceItemValue("StartDate", time34);
+																DateTime startDate = mc2.StartDate;
+																nd3.ReplaceItemValue("apptunid", startDate);
+																nd3.ReplaceItemValue("StartDateTime", startDate);
+																nd3.ReplaceItemValue("StartDate", startDate);
 															}
 															catch
 															{
 															}
 															try
 															{
-																DateTime time34 = Convert.ToDateTime(mc2.EndDate);
-																nd3.ReplaceItemValue("EndDate", time34);
+																nd3.ReplaceItemValue("EndDate", mc2.EndDate);
 															}
 															catch
 															{
@@ -1168,14 +1166,14 @@ namespace OSTtoNSFConverter
 																nd3.ReplaceItemValue("Location", mc2.Location);
 																// The current Recipients value is read after it is
 																// set and is passed by reference to Send.
-																object oo = nd3.GetItemValue("Recipients");
+																object recipients = nd3.GetItemValue("Recipients");
 																// SendTo2 is cleared first and then given only the
 																// current Notes user name.
 																string sMembers = notesSession.UserName;
 																nd3.ReplaceItemValue("SendTo2", "");
 																nd3.AppendItemValue("SendTo2", sMembers);
 																nd3.ReplaceItemValue("Location", mc2.Location);
-																nd3.Send(false, ref oo);
+																nd3.Send(false, ref recipients);
 															}
 															catch
 															{
@@ -1267,11 +1265,11 @@ namespace OSTtoNSFConverter
                                                     // reads from it, and it is closed only after that
                                                     // call.
                                                     nsExportSource.WriteText(contentText, Domino.EOL_TYPE.EOL_ANY);
-                                                    Domino.MIME_ENCODING tst = default(Domino.MIME_ENCODING);
+                                                    Domino.MIME_ENCODING encoding = default(Domino.MIME_ENCODING);
 
                                                     if (referenceAttachment == "initialcontenthtml")
                                                     {
-                                                        mime.SetContentFromText(nsExportSource, "text/html;charset=\"iso-8859-1\"", tst);
+                                                        mime.SetContentFromText(nsExportSource, "text/html;charset=\"iso-8859-1\"", encoding);
                                                         notesSession.ConvertMime = true;
                                                     }
                                                     else
@@ -1894,7 +1892,6 @@ namespace OSTtoNSFConverter
             }
             else
             {
-                strSendTo.GetType();
                 object[] a = (object[])strSendTo;
                 return a[0].ToString();
             }
