@@ -749,7 +749,7 @@ namespace OSTtoNSFConverter
 
                                                     string recipienttxt = "";
                                                     string recipientcc = "";
-                                                    string recipientbbc = "";
+                                                    string recipientbcc = "";
                                                     // Each recipient is written as "Name<address>;". A
                                                     // recipient whose type is not TO, CC or BCC is left
                                                     // out.
@@ -765,7 +765,7 @@ namespace OSTtoNSFConverter
                                                         }
                                                         if (recipient.RecipientType == Aspose.Email.Outlook.MapiRecipientType.MAPI_BCC)
                                                         {
-                                                            recipientbbc += recipient.DisplayName + "<" + recipient.EmailAddress + ">" + ";";
+                                                            recipientbcc += recipient.DisplayName + "<" + recipient.EmailAddress + ">" + ";";
                                                         }
                                                     }
 
@@ -775,7 +775,7 @@ namespace OSTtoNSFConverter
                                                         senderName,
                                                         recipienttxt,
                                                         recipientcc,
-                                                        recipientbbc,
+                                                        recipientbcc,
                                                         msg22.DeliveryTime.ToString(), msg22.Subject);
                                                 }
 
@@ -1142,7 +1142,7 @@ namespace OSTtoNSFConverter
 																
 																string recipienttxt = "";
 																string recipientcc = "";
-																string recipientbbc = "";
+																string recipientbcc = "";
 																foreach (Aspose.Email.Outlook.MapiRecipient recipient in msg22.Recipients)
 																{
 																	if (recipient.RecipientType == Aspose.Email.Outlook.MapiRecipientType.MAPI_TO)
@@ -1155,7 +1155,7 @@ namespace OSTtoNSFConverter
 																	}
 																	if (recipient.RecipientType == Aspose.Email.Outlook.MapiRecipientType.MAPI_BCC)
 																	{
-																		recipientbbc += recipient.DisplayName + "<" + recipient.EmailAddress + ">" + ";";
+																		recipientbcc += recipient.DisplayName + "<" + recipient.EmailAddress + ">" + ";";
 																	}
 																}
 																
@@ -1224,7 +1224,7 @@ namespace OSTtoNSFConverter
                                                     
                                                     string recipienttxt = "";
                                                     string recipientcc = "";
-                                                    string recipientbbc = "";
+                                                    string recipientbcc = "";
                                                     foreach (Aspose.Email.Outlook.MapiRecipient recipient in msg22.Recipients)
                                                     {
                                                         if (recipient.RecipientType == Aspose.Email.Outlook.MapiRecipientType.MAPI_TO)
@@ -1237,7 +1237,7 @@ namespace OSTtoNSFConverter
                                                         }
                                                         if (recipient.RecipientType == Aspose.Email.Outlook.MapiRecipientType.MAPI_BCC)
                                                         {
-                                                            recipientbbc += recipient.DisplayName + "<" + recipient.EmailAddress + ">" + ";";
+                                                            recipientbcc += recipient.DisplayName + "<" + recipient.EmailAddress + ">" + ";";
                                                         }
                                                     }
 
@@ -1257,7 +1257,7 @@ namespace OSTtoNSFConverter
                                                     header = mime.CreateHeader("CopyTo");
                                                     header.SetHeaderVal(recipientcc);
                                                     header = mime.CreateHeader("BlindCopyTo");
-                                                    header.SetHeaderVal(recipientbbc);
+                                                    header.SetHeaderVal(recipientbcc);
                                                     header = mime.CreateHeader("From");
                                                     header.SetHeaderVal(senderName);
                                                     nd2.ReplaceItemValue("PostedDate", msg22.DeliveryTime);
