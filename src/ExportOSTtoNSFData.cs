@@ -692,7 +692,7 @@ namespace OSTtoNSFConverter
                                                     msg22.Save(folderPath + "\\" + messageName1 + ".eml", Aspose.Email.Mail.SaveOptions.DefaultEml);
 
                                                     string contentName = Path.GetTempPath();
-                                                    string referenceAttachment = "";
+                                                    string bodyKind = "";
                                                     string contentText = "";
                                                     // The body kind sets both the text and the marker
                                                     // string that later decides the MIME part type. Any
@@ -702,23 +702,23 @@ namespace OSTtoNSFConverter
                                                     if (msg22.BodyType == Aspose.Email.Outlook.BodyContentType.Html)
                                                     {
                                                         contentName += @"\Testeml.html";
-                                                        referenceAttachment = "initialcontenthtml";
+                                                        bodyKind = "initialcontenthtml";
                                                         contentText = msg22.BodyHtml;
                                                     }
                                                     else if (msg22.BodyType == Aspose.Email.Outlook.BodyContentType.PlainText)
                                                     {
-                                                        referenceAttachment = "initialcontenttxt";
+                                                        bodyKind = "initialcontenttxt";
                                                         contentName += @"\Testeml.txt";
                                                         contentText = msg22.Body;
                                                     }
                                                     else
                                                     {
-                                                        referenceAttachment = "initialcontentrtf";
+                                                        bodyKind = "initialcontentrtf";
                                                         contentName += @"\Testeml.html";
                                                         contentText = msg22.BodyRtf;
                                                     }
 
-                                                    string hasAttachment = "";
+                                                    string attachmentPaths = "";
                                                     if (msg22.Attachments.Count > 0)
                                                     {
                                                         foreach (Aspose.Email.Outlook.MapiAttachment attachment in msg22.Attachments)
@@ -728,11 +728,11 @@ namespace OSTtoNSFConverter
                                                                 // Attachments are written under their own file names,
                                                                 // each into a new folder under the temp folder, so two
                                                                 // attachments with the same name keep a file each.
-                                                                // hasAttachment collects the paths separated by ";"
+                                                                // attachmentPaths collects the paths separated by ";"
                                                                 // for CreateEmlFile.
                                                                 string filenamepath = Path.Combine(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName, Path.GetFileName(attachment.FileName));
                                                                 writeAttachment(filenamepath, attachment.BinaryData);
-                                                                hasAttachment = hasAttachment + filenamepath + ";";
+                                                                attachmentPaths = attachmentPaths + filenamepath + ";";
                                                             }
                                                             catch { }
                                                         }
@@ -770,8 +770,8 @@ namespace OSTtoNSFConverter
                                                     }
 
                                                     CreateEmlFile(folderPath + "\\" + messageName1 + ".eml", msg22.Headers.ToString(),
-                                                        contentText, referenceAttachment,
-                                                        hasAttachment,
+                                                        contentText, bodyKind,
+                                                        attachmentPaths,
                                                         senderName,
                                                         recipienttxt,
                                                         recipientcc,
@@ -968,23 +968,23 @@ namespace OSTtoNSFConverter
                                                     msg22.MessageClass.ToLower().Contains("ipm.task"))
                                                 {
                                                     string contentName = Path.GetTempPath();
-                                                    string referenceAttachment = "";
+                                                    string bodyKind = "";
                                                     string contentText = "";
                                                     if (msg22.BodyType == Aspose.Email.Outlook.BodyContentType.Html)
                                                     {
                                                         contentName += @"\Testeml.html";
-                                                        referenceAttachment = "initialcontenthtml";
+                                                        bodyKind = "initialcontenthtml";
                                                         contentText = msg22.BodyHtml;
                                                     }
                                                     else if (msg22.BodyType == Aspose.Email.Outlook.BodyContentType.PlainText)
                                                     {
-                                                        referenceAttachment = "initialcontenttxt";
+                                                        bodyKind = "initialcontenttxt";
                                                         contentName += @"\Testeml.txt";
                                                         contentText = msg22.Body;
                                                     }
                                                     else
                                                     {
-                                                        referenceAttachment = "initialcontentrtf";
+                                                        bodyKind = "initialcontentrtf";
                                                         contentName += @"\Testeml.html";
                                                         contentText = msg22.BodyRtf;
                                                     }
@@ -1008,7 +1008,7 @@ namespace OSTtoNSFConverter
 															// ConvertMime is then switched on for the session,
 															// so it stays on for every later document. Other
 															// bodies are stored as text/plain with no encoding.
-															if (referenceAttachment == "initialcontenthtml")
+															if (bodyKind == "initialcontenthtml")
 															{
 																mime.SetContentFromText(nsExportSource, "text/html;charset=\"iso-8859-1\"", encoding);
 																notesSession.ConvertMime = true;
@@ -1195,23 +1195,23 @@ namespace OSTtoNSFConverter
                                                 else
                                                 {
                                                     string contentName = Path.GetTempPath();
-                                                    string referenceAttachment = "";
+                                                    string bodyKind = "";
                                                     string contentText = "";
                                                     if (msg22.BodyType == Aspose.Email.Outlook.BodyContentType.Html)
                                                     {
                                                         contentName += @"\Testeml.html";
-                                                        referenceAttachment = "initialcontenthtml";
+                                                        bodyKind = "initialcontenthtml";
                                                         contentText = msg22.BodyHtml;
                                                     }
                                                     else if (msg22.BodyType == Aspose.Email.Outlook.BodyContentType.PlainText)
                                                     {
-                                                        referenceAttachment = "initialcontenttxt";
+                                                        bodyKind = "initialcontenttxt";
                                                         contentName += @"\Testeml.txt";
                                                         contentText = msg22.Body;
                                                     }
                                                     else
                                                     {
-                                                        referenceAttachment = "initialcontentrtf";
+                                                        bodyKind = "initialcontentrtf";
                                                         contentName += @"\Testeml.html";
                                                         contentText = msg22.BodyRtf;
                                                     }
@@ -1267,7 +1267,7 @@ namespace OSTtoNSFConverter
                                                     nsExportSource.WriteText(contentText, Domino.EOL_TYPE.EOL_ANY);
                                                     Domino.MIME_ENCODING encoding = default(Domino.MIME_ENCODING);
 
-                                                    if (referenceAttachment == "initialcontenthtml")
+                                                    if (bodyKind == "initialcontenthtml")
                                                     {
                                                         mime.SetContentFromText(nsExportSource, "text/html;charset=\"iso-8859-1\"", encoding);
                                                         notesSession.ConvertMime = true;
@@ -1563,8 +1563,8 @@ namespace OSTtoNSFConverter
             return destpst.RootFolder.RetrieveFullPath();
 		}
 
-		private string CreateEmlFile(string filename, string hasHeader, string expBody, string contentname, 
-        		                                       string hasAttachment, string importFrom,
+		private string CreateEmlFile(string filename, string hasHeader, string expBody, string bodyKind, 
+        		                                       string attachmentPaths, string importFrom,
         		                                       string importSendTo, string importCCTo, string importBCCTo,
         		                                       string postedDate, string subject)
         {
@@ -1787,9 +1787,9 @@ namespace OSTtoNSFConverter
                     // Attachments are added as child parts before the body part. Each one is read
                     // from its temp file and Base64 encoded.
                     mainEntity.ContentType = MediaType_enum.Multipart_mixed;
-                    if (hasAttachment != "")
+                    if (attachmentPaths != "")
                     {
-                        string[] strSendTos = System.Text.RegularExpressions.Regex.Split(hasAttachment, ";");
+                        string[] strSendTos = System.Text.RegularExpressions.Regex.Split(attachmentPaths, ";");
 
                         foreach (string wherelieFile in strSendTos)
                         {
@@ -1815,14 +1815,14 @@ namespace OSTtoNSFConverter
                     // The HTML marker fills an HTML body part. The plain-text and RTF markers fill a
                     // plain-text part, as the Lotus Notes export stores an RTF body.
                     MimeEntity messageEntity = mainEntity.ChildEntities.Add();
-                    if (contentname == @"initialcontenttxt" || contentname == @"initialcontentrtf")
+                    if (bodyKind == @"initialcontenttxt" || bodyKind == @"initialcontentrtf")
                     {
                         messageEntity.ContentType = MediaType_enum.Text_plain;
                         messageEntity.ContentTransferEncoding = ContentTransferEncoding_enum.QuotedPrintable;
                         messageEntity.ContentDisposition = ContentDisposition_enum.Inline;
                         messageEntity.DataText = expBody;
                     }
-                    else if (contentname == @"initialcontenthtml")
+                    else if (bodyKind == @"initialcontenthtml")
                     {
                         messageEntity.ContentType = MediaType_enum.Text_html;
                         messageEntity.ContentTransferEncoding = ContentTransferEncoding_enum.QuotedPrintable;
