@@ -1585,19 +1585,18 @@ namespace OSTtoNSFConverter
                     {
                         string[] strSendTos = System.Text.RegularExpressions.Regex.Split(importSendTo, ";");
 
-                        foreach (string wherelieFile in strSendTos)
+                        foreach (string entry in strSendTos)
                         {
-                            if (wherelieFile != "")
+                            if (entry != "")
                             {
-                                string[] strSendToInner = System.Text.RegularExpressions.Regex.Split(wherelieFile, "<");
-                                int pi1 = 0;
-                                pi1 = strSendToInner.Length;
+                                string[] strSendToInner = System.Text.RegularExpressions.Regex.Split(entry, "<");
+                                int pi1 = strSendToInner.Length;
                                 string importDisplayName = "";
                                 string importEmailAddress = "";
                                 // An entry with no "<" is added as a bare address.
                                 if (pi1 == 1)
                                 {
-                                    mainEntity.To.Add(new MailboxAddress(wherelieFile));
+                                    mainEntity.To.Add(new MailboxAddress(entry));
                                 }
                                 else
                                 {
@@ -1605,8 +1604,7 @@ namespace OSTtoNSFConverter
                                     {
                                         importDisplayName = strSendToInner[0];
                                         importEmailAddress = strSendToInner[1];
-                                        string strSendToInnerNew = importEmailAddress.Replace(">", "");
-                                        importEmailAddress = strSendToInnerNew;
+                                        importEmailAddress = importEmailAddress.Replace(">", "");
                                     }
 
                                     // When the name and the address match, only the address is
@@ -1633,16 +1631,15 @@ namespace OSTtoNSFConverter
                         importFrom.Trim();
                         string[] strSendTos = System.Text.RegularExpressions.Regex.Split(importFrom, ";");
 
-                        foreach (string wherelieFile in strSendTos)
+                        foreach (string entry in strSendTos)
                         {
-                            if (wherelieFile != "")
+                            if (entry != "")
                             {
-                                string[] strSendToInner = System.Text.RegularExpressions.Regex.Split(wherelieFile, "<");
-                                int pi1 = 0;
-                                pi1 = strSendToInner.Length;
+                                string[] strSendToInner = System.Text.RegularExpressions.Regex.Split(entry, "<");
+                                int pi1 = strSendToInner.Length;
                                 if (pi1 == 1)
                                 {
-                                    mainEntity.From.Add(new MailboxAddress(wherelieFile));
+                                    mainEntity.From.Add(new MailboxAddress(entry));
                                 }
                                 else
                                 {
@@ -1652,8 +1649,7 @@ namespace OSTtoNSFConverter
                                     {
                                         importDisplayName = strSendToInner[0];
                                         importEmailAddress = strSendToInner[1];
-                                        string strSendToInnerNew = importEmailAddress.Replace(">", "");
-                                        importEmailAddress = strSendToInnerNew;
+                                        importEmailAddress = importEmailAddress.Replace(">", "");
                                     }
 
                                     if (importDisplayName == importEmailAddress)
@@ -1678,19 +1674,17 @@ namespace OSTtoNSFConverter
                         importCCTo.Trim();
                         string[] strSendTos = System.Text.RegularExpressions.Regex.Split(importCCTo, ";");
 
-                        foreach (string wherelieFile in strSendTos)
+                        foreach (string entry in strSendTos)
                         {
-                            if (wherelieFile != "")
+                            if (entry != "")
                             {
-                                string[] strSendToInner = System.Text.RegularExpressions.Regex.Split(wherelieFile, "<");
+                                string[] strSendToInner = System.Text.RegularExpressions.Regex.Split(entry, "<");
 
-                                int pi1 = 0;
-
-                                pi1 = strSendToInner.Length;
+                                int pi1 = strSendToInner.Length;
 
                                 if (pi1 == 1)
                                 {
-                                    mainEntity.Cc.Add(new MailboxAddress(wherelieFile));
+                                    mainEntity.Cc.Add(new MailboxAddress(entry));
                                 }
                                 else
                                 {
@@ -1700,8 +1694,7 @@ namespace OSTtoNSFConverter
                                     {
                                         importDisplayName = strSendToInner[0];
                                         importEmailAddress = strSendToInner[1];
-                                        string strSendToInnerNew = importEmailAddress.Replace(">", "");
-                                        importEmailAddress = strSendToInnerNew;
+                                        importEmailAddress = importEmailAddress.Replace(">", "");
                                     }
 
                                     if (importDisplayName == importEmailAddress)
@@ -1726,19 +1719,17 @@ namespace OSTtoNSFConverter
                         importBCCTo.Trim();
                         string[] strSendTos = System.Text.RegularExpressions.Regex.Split(importBCCTo, ";");
 
-                        foreach (string wherelieFile in strSendTos)
+                        foreach (string entry in strSendTos)
                         {
-                            if (wherelieFile != "")
+                            if (entry != "")
                             {
-                                string[] strSendToInner = System.Text.RegularExpressions.Regex.Split(wherelieFile, "<");
+                                string[] strSendToInner = System.Text.RegularExpressions.Regex.Split(entry, "<");
 
-                                int pi1 = 0;
-
-                                pi1 = strSendToInner.Length;
+                                int pi1 = strSendToInner.Length;
 
                                 if (pi1 == 1)
                                 {
-                                    mainEntity.Bcc.Add(new MailboxAddress(wherelieFile));
+                                    mainEntity.Bcc.Add(new MailboxAddress(entry));
                                 }
                                 else
                                 {
@@ -1748,8 +1739,7 @@ namespace OSTtoNSFConverter
                                     {
                                         importDisplayName = strSendToInner[0];
                                         importEmailAddress = strSendToInner[1];
-                                        string strSendToInnerNew = importEmailAddress.Replace(">", "");
-                                        importEmailAddress = strSendToInnerNew;
+                                        importEmailAddress = importEmailAddress.Replace(">", "");
                                     }
 
                                     if (importDisplayName == importEmailAddress)
@@ -1791,18 +1781,18 @@ namespace OSTtoNSFConverter
                     {
                         string[] strSendTos = System.Text.RegularExpressions.Regex.Split(attachmentPaths, ";");
 
-                        foreach (string wherelieFile in strSendTos)
+                        foreach (string attachmentPath in strSendTos)
                         {
-                            if (wherelieFile != "")
+                            if (attachmentPath != "")
                             {
-                                att = System.IO.Path.GetFileName(wherelieFile);
+                                att = System.IO.Path.GetFileName(attachmentPath);
 
                                 MimeEntity newEntity = mainEntity.ChildEntities.Add();
                                 newEntity.ContentType = MediaType_enum.Application_octet_stream;
                                 newEntity.ContentDisposition = ContentDisposition_enum.Attachment;
                                 newEntity.ContentTransferEncoding = ContentTransferEncoding_enum.Base64;
                                 newEntity.ContentDisposition_FileName = att;
-                                newEntity.DataFromFile(wherelieFile);
+                                newEntity.DataFromFile(attachmentPath);
                             }
                         }
                     }
