@@ -844,7 +844,7 @@ namespace OSTtoNSFConverter
 								{
 									try
 									{
-										notesDatabase2 = notesDbDirectory.OpenDatabase(@"names5.niff", true);
+										notesDatabase2 = notesDbDirectory.OpenDatabase(@"names5.nsf", true);
 									}
 									catch
 									{
